@@ -1,5 +1,5 @@
 using System; using System.Collections; using System.Collections.Generic; using System.Globalization; using System.Drawing; using System.Security.Cryptography; using System.Windows.Forms; using System.Diagnostics; using System.Diagnostics.CodeAnalysis; using System.IO; using System.Runtime.InteropServices; using System.Text; using System.Text.RegularExpressions; using System.Resources; using System.Reflection; using System.Xml; using System.Windows; using System.Threading.Tasks; using DevExpress.Skins; using DevExpress.LookAndFeel; using DevExpress.UserSkins; using DevExpress.XtraBars; using DevExpress.XtraEditors; using DevExpress.XtraBars.Ribbon; using DevExpress.XtraEditors.Container; using DevExpress.XtraEditors.Controls; using DevExpress.XtraEditors.Repository; using DevExpress.XtraTreeList.Nodes; using DevExpress.XtraTreeList.Columns; using Zalvario;
-namespace LANNERIX
+namespace P2
 {
     public partial class MainForm : RibbonForm
     {
@@ -263,11 +263,8 @@ namespace LANNERIX
 
             //Get location of configurator
             AssemblyPath = Assembly.GetExecutingAssembly().Location;
-            // The fallback path is taken when the executable sits at a drive root with no folder
-            // above it. In that case Substring keeps everything before the last backslash; for
-            // example, "C:\\app.exe" becomes "C:".
-            int li = AssemblyPath.LastIndexOf("\\", appStringComparison);
-            AssemblyPath = AssemblyPath.Substring(0, li);
+            // The folder that holds the executable; for example, "C:\\app.exe" becomes "C:\\".
+            AssemblyPath = Path.GetDirectoryName(AssemblyPath);
 
 
             string s = GetReg("", "TraceLevelSwitch", "");

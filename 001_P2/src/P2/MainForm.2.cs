@@ -67,8 +67,7 @@ namespace P2
           }
           // The folder part of the chosen path is stored as the next starting folder for snippets.
           // For "C:\Snips\a.snip" that is "C:\Snips".
-          int iPos = saveFileDialog1.FileName.LastIndexOf("\\",appStringComparison);
-          string sFile = saveFileDialog1.FileName.Substring(0,iPos);
+          string sFile = Path.GetDirectoryName(saveFileDialog1.FileName);
           // The setting is written only when the folder differs from the one already stored.
           if (sDir != sFile)
           {
@@ -124,8 +123,7 @@ namespace P2
           // to a drop point.
           XmlToField(sXML, "Snippet File", -1, -1);
         }
-        int iPos = openFileDialog1.FileName.LastIndexOf("\\", appStringComparison);
-        string sFile = openFileDialog1.FileName.Substring(0, iPos);
+        string sFile = Path.GetDirectoryName(openFileDialog1.FileName);
         if (sDir != sFile)
         {
           SetReg("", "SnippetLib", sFile);
