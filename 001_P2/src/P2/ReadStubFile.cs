@@ -131,6 +131,27 @@ namespace P2
             return false;
         }
 
+        /// <summary>
+        /// Reads back the images that SaveStbzFile.ExportImagesToXMLComment wrote as a top-level
+        /// comment; the dictionary is empty when the document has none.
+        /// </summary>
+        public static void ReadXML(XmlDocument doc, out System.Collections.Generic.Dictionary<string, System.Drawing.Image> images)
+        {
+            images = new System.Collections.Generic.Dictionary<string, System.Drawing.Image>();
+            foreach (XmlNode n in doc.ChildNodes)
+            {
+                if (n.NodeType != XmlNodeType.Comment || !n.Value.StartsWith("Images", StringComparison.Ordinal)) continue;
+                foreach (string line in n.Value.Split('\n'))
+                {
+                    // The name may hold '|' but base64 never does, so the last '|' splits them.
+                    int i = line.LastIndexOf('|');
+                    if (i < 0) continue;
+                    // The stream stays open for the life of the image, as Image.FromStream needs.
+                    images[line.Substring(0, i)] = System.Drawing.Image.FromStream(new MemoryStream(Convert.FromBase64String(line.Substring(i + 1).Trim())));
+                }
+            }
+        }
+
         private bool ReadLine(FileStream file)
         {
              // Returns false only once every byte is consumed. A final line without a line feed is
