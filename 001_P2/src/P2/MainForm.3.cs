@@ -880,7 +880,7 @@ namespace P2
 				{
 					Suspend();
 					// A Ctrl-click on a control that is already selected deselects it and returns
-					// at once, without calling Resume.
+					// at once.
 					if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
 					{   // selection - ctrl key
 						TreeListNode node1 = CurrentPage.cContents.Selection[0];
@@ -891,6 +891,7 @@ namespace P2
 							if (ctl == tag2.Ctl)
 							{
 								node1.Selected = false;
+								Resume();
 								return;
 							}
 							i++;
@@ -900,8 +901,9 @@ namespace P2
 					else if ((Control.ModifierKeys & Keys.Shift) == Keys.Shift)
 					{   // selection - shift key
                         // A Shift-click on a region returns at once and adds nothing to the
-                        // selection; Resume is also skipped here.
+                        // selection.
                         if (rec.tNode.ParentNode == null) {
+                            Resume();
                             return;
                         }
 					}

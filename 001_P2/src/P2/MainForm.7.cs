@@ -26,8 +26,8 @@ namespace P2
 			page.Product = product;
 			page.dWidth = width;
 			page.dHeight = height;
-			page.iWidth = (int)(width * 100);
-			page.iHeight = (int)(height * 100);
+			page.iWidth = (int)Math.Round(width * 100);
+			page.iHeight = (int)Math.Round(height * 100);
 			page.fZoom = CurrentZoom > 0 ? CurrentZoom : 1;
 
 			XtraTabPage tp = new XtraTabPage();
@@ -415,8 +415,9 @@ namespace P2
 					m.BackColor = Color.White;
 					m.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom;
 					Label x = new Label();
-					x.Text = "\u2448000123\u2448 \u2446123456789\u2446 987654321\u2448";
-					x.TextAlign = ContentAlignment.MiddleCenter;
+					x.Text = "000123 123456789 987654321";
+					// Sized by its text: AdjustMICR gives it just one font height, too little for Mono to draw it.
+					x.AutoSize = true;
 					x.BackColor = Color.Transparent;
 					AddChild(ctl, m, false);
 					AddChild(m, x, true);
@@ -497,8 +498,9 @@ namespace P2
 		{
 			LabelControl l = (LabelControl)sender;
 			TagRec tag = l.Parent == null ? null : l.Parent.Tag as TagRec;
-			if (tag == null || !(tag.WhiteOnBlack || tag.UpsideDown || tag.Backwards || tag.Vertical)) return;
-			// Draws over the label's own text: white on black, turned, mirrored or vertical.
+			if (tag == null) return;
+			// Draws over the label's own text (which Mono leaves out when the line is taller than
+			// the field): white on black, turned, mirrored or vertical.
 			Graphics g = e.Graphics;
 			Rectangle r = l.ClientRectangle;
 			g.Clear(tag.WhiteOnBlack ? Color.Black : l.Parent.BackColor);

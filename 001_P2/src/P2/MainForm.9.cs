@@ -392,8 +392,8 @@ namespace P2
 						UndoRecPageSize p = (UndoRecPageSize)b;
 						CurrentPage.dWidth = undo ? p.OldWidth : p.NewWidth;
 						CurrentPage.dHeight = undo ? p.OldHeight : p.NewHeight;
-						CurrentPage.iWidth = (int)(CurrentPage.dWidth * 100);
-						CurrentPage.iHeight = (int)(CurrentPage.dHeight * 100);
+						CurrentPage.iWidth = (int)Math.Round(CurrentPage.dWidth * 100);
+						CurrentPage.iHeight = (int)Math.Round(CurrentPage.dHeight * 100);
 						ResizePage();
 						break;
 					default:

@@ -170,8 +170,9 @@ namespace P2 {
 					AddFontMemResourceEx((IntPtr)fontData, Convert.ToUInt32(FontLength), IntPtr.Zero, ref pcFonts);
 				}
 			}
-			// Assumes the resource held at least one font family.
-			MICRff = MICRColl.Families[0];
+			// Assumes the resource held at least one font family. The family is taken by name from the
+			// fonts AddFontMemResourceEx registered, which Mono's GDI+ can measure and draw.
+			MICRff = new FontFamily(MICRColl.Families[0].Name);
 			FontStream.Close();
 		}
 
