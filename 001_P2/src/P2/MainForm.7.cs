@@ -703,28 +703,14 @@ namespace P2
 		void cbTraceOptions_EditValueChanged(object sender, EventArgs e)
 		{
 			string s = cbTraceOptions.EditValue as string;
-			switch (s)
+			// The five levels in TraceLevel order; any other text turns tracing off.
+			int level = Array.IndexOf(new string[] { "Trace Off", "Trace Errors", "Trace Warnings", "Trace Info", "Trace Verbose" }, s);
+			if (level < 0)
 			{
-				case "Trace Off":
-					TraceLevelSwitch.Level = TraceLevel.Off;
-					break;
-				case "Trace Errors":
-					TraceLevelSwitch.Level = TraceLevel.Error;
-					break;
-				case "Trace Warnings":
-					TraceLevelSwitch.Level = TraceLevel.Warning;
-					break;
-				case "Trace Info":
-					TraceLevelSwitch.Level = TraceLevel.Info;
-					break;
-				case "Trace Verbose":
-					TraceLevelSwitch.Level = TraceLevel.Verbose;
-					break;
-				default:
-					TraceLevelSwitch.Level = TraceLevel.Off;
-					s = "Trace Off";
-					break;
+				level = 0;
+				s = "Trace Off";
 			}
+			TraceLevelSwitch.Level = (TraceLevel)level;
 			SetReg("", "TraceLevelSwitch", s);
 			StartTrace();
 			Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "Trace Level: " + s);
