@@ -4,13 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using P2;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
+	using P2;
+
 	/// <summary>
 	/// Builds P2.MainForm as Program does, against a format library folder the test makes. Modal
 	/// windows (dialogs, message boxes) are answered from a timer by the handlers the test queues,
@@ -42,7 +43,7 @@ namespace Tests
 		}
 
 		/// <summary>A page made the way FileNew makes it once its dialog is answered.</summary>
-		public FileRec NewPage(string product = "Payroll", double width = 8.5, double height = 11)
+		public P2.FileRec NewPage(string product = "Payroll", double width = 8.5, double height = 11)
 		{
 			Form.AddPage("Test.stbz", product, width, height);
 			return Form.CurrentPage;

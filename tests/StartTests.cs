@@ -2,11 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using DevExpress.XtraBars;
-using P2;
 using Xunit;
 
 namespace Tests
 {
+	using P2;
+
 	public class StartTests
 	{
 		[Fact]
