@@ -214,6 +214,8 @@ namespace DevExpress.XtraBars
 			else
 			{
 				ie.Changing += typed => { if (!typed) EditValue = ie.EditValue; };
+				// A click on the item raises ItemPress/ItemClick (DefFont opens its font dialog so).
+				ed.MouseUp += (s, a) => PerformClick();
 				ed.KeyDown += (s, a) => { if (a.KeyCode == Keys.Enter) EditValue = ie.EditValue; };
 				ed.Leave += (s, a) => { EditValue = ie.EditValue; HiddenEditor?.Invoke(this, new ItemClickEventArgs(this)); };
 				var cc = ed as CheckedComboEditor;

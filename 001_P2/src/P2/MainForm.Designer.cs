@@ -212,8 +212,8 @@ namespace P2
 			this.DefFont.Name = "DefFont";
 			this.DefFont.ItemPress += new ItemClickEventHandler(this.CurrentFont_ItemPress);
 			this.repositoryItemComboBox5.Items.AddRange(new object[] {
-			"Caramel", "DevExpress Style", "Office 2013", "Office 2010 Blue", "Office 2010 Black", "Office 2010 Silver",
-			"Seven Classic", "Black", "Blue", "Coffee", "Glass Oceans", "Lilian", "Money Twins", "Springtime", "Stardust", "Summer 2008"});
+			"Caramel", "DevExpress Style", "Office 2010 Blue", "Office 2010 Black", "Office 2010 Silver",
+			"Seven Classic", "Coffee", "Money Twins", "Springtime"});
 			this.repositoryItemComboBox5.TextEditStyle = TextEditStyles.DisableTextEditor;
 			this.cbSkins.Caption = "Skin";
 			this.cbSkins.Edit = this.repositoryItemComboBox5;
