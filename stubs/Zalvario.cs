@@ -81,8 +81,9 @@ namespace Zalvario
 
         public bool FileSave(string table, string name, Guid id, byte[] data)
         {
-            Directory.CreateDirectory(Path.Combine(root, table));
-            File.WriteAllBytes(DataPath(table, id.ToString()), data);
+            // A library whose data cannot be written refuses the upload, as the database does.
+            try { Directory.CreateDirectory(Path.Combine(root, table)); File.WriteAllBytes(DataPath(table, id.ToString()), data); }
+            catch (IOException) { return false; }
             Put(table, id.ToString(), name, "", "");
             return true;
         }

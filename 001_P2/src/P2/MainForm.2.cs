@@ -713,7 +713,7 @@ namespace P2
       {
         if (e.Control)
         {
-          switch (e.KeyValue)
+          switch ((int)e.KeyCode)
           {
             case (int)Keys.O:
               FileOpen_ItemClick(null, null);
@@ -735,7 +735,7 @@ namespace P2
         {
           if (e.Control)
           {
-            switch (e.KeyValue)
+            switch ((int)e.KeyCode)
             {
               case (int)Keys.Z:
                 EditUndo_ItemClick(sender,null);

@@ -377,7 +377,7 @@ namespace P2 {
 				if (tp != null)
 				{
 					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "Closing " + layTabControl.TabPages[0].Text);
-					FileRec CurrentPage = (FileRec)tp.Tag;
+					CurrentPage = (FileRec)tp.Tag;
 					if (CurrentPage.UndoList.Count > 0)
 					{
 						string s = layTabControl.TabPages[0].Text;
