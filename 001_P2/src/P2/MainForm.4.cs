@@ -67,10 +67,11 @@ namespace P2
                             (tagInner.Ctl.Left + tagInner.Ctl.Width <= tagOuter.Ctl.Left + tagOuter.Ctl.Width))
                         {
                             // RemoveAt followed by Insert shifts the boxes between j and i up by
-                            // one, so the inner loop keeps testing the same tagInner against the
-                            // boxes that now follow it.
+                            // one; tagInner now comes before every box that holds it, and index i
+                            // holds another box, so the search for tagInner ends here.
                             CurrentPage.arrayBoxes.RemoveAt(i);
                             CurrentPage.arrayBoxes.Insert(j, tagInner);
+                            break;
                         }
                     }
                 }

@@ -296,7 +296,8 @@ namespace P2
 			}
 			else
 			{
-				tag.Ctl.BringToFront();
+				// In front of the other items, behind the rulers.
+				canvas.Controls.SetChildIndex(tag.Ctl, Math.Max(canvas.Controls.GetChildIndex(CurrentPage.HScale), canvas.Controls.GetChildIndex(CurrentPage.VScale)) + 1);
 			}
 			RedrawTag(tag);
 			CopyToFrom(tag);

@@ -124,7 +124,7 @@ namespace P2
 			}
 			else
 			{   // resize by the grabbed edge, never below 3 px
-				iDragIndex = 2;
+				Rectangle old = ctl.Bounds;
 				switch (LayoutEdge)
 				{
 					case 1:
@@ -146,6 +146,7 @@ namespace P2
 						LayoutYspot += dy;
 						break;
 				}
+				if (ctl.Bounds != old) iDragIndex = 2;
 			}
 			Resume();
 		}
