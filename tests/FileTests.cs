@@ -55,6 +55,9 @@ namespace Tests
 			}
 		}
 
+		static void SaveAs(P2Harness h, string name) =>
+			h.Answers.Enqueue(f => { ((JalveRia.SaveDialog)f).FileName.Text = name; f.DialogResult = DialogResult.OK; });
+
 		static Dictionary<Guid, string> Library(P2Harness h) => h.Form.gpConnNet.FileListRetrieve("ME240474");
 
 		static string[] Mru() => Enumerable.Range(1, 11).Select(i => MainForm.GetReg("\\MRU2", "MRU" + i, "")).Where(s => s != "").ToArray();
@@ -100,9 +103,9 @@ namespace Tests
 
 				Assert.Equal(optional == "" ? 2 : 3, offered);
 				FileRec p = h.Form.CurrentPage;
-				Assert.Equal(new object[] { "Pay Run.stbz", "Pay Run.stbz", wantProduct, wantW, wantH }, new object[] { p.StubName, p.layTabPage.Text, p.Product, p.dWidth, p.dHeight });
+				Assert.Equal(new object[] { null, "Pay Run.stbz", wantProduct, wantW, wantH }, new object[] { p.StubName, p.layTabPage.Text, p.Product, p.dWidth, p.dHeight });
 				var grid = h.Field<TreeList>("cProperties").Nodes.Cast<TreeListNode>().Select(n => n[0] + "=" + n[1]);
-				Assert.Equal(new[] { "Stub File Name=Pay Run.stbz", "Product=" + wantProduct, "Page Width=" + wantW.ToString("N2"), "Page Height=" + wantH.ToString("N2") }, grid);
+				Assert.Equal(new[] { "Stub File Name=", "Product=" + wantProduct, "Page Width=" + wantW.ToString("N2"), "Page Height=" + wantH.ToString("N2") }, grid);
 			}
 		}
 
@@ -153,7 +156,7 @@ namespace Tests
 		[Theory]
 		[InlineData(Keys.N, "NewPage")]
 		[InlineData(Keys.O, "OpenDialog")]
-		[InlineData(Keys.S, "Test.stbz")]
+		[InlineData(Keys.S, "SaveDialog")]
 		public void CtrlKeysRunTheFileHandlers(Keys key, string want)
 		{
 			using (var h = Begin())
@@ -165,7 +168,7 @@ namespace Tests
 
 				h.Call("MainForm_KeyDown", h.Form, new KeyEventArgs(Keys.Control | key));
 
-				Assert.Equal(want, key == Keys.S ? Library(h).Values.Single() : shown);
+				Assert.Equal(want, shown);
 			}
 		}
 
@@ -187,20 +190,26 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SaveWritesANewPageToTheLibraryAndClearsItsHistory()
+		public void SaveOfANewPageAsksForAFreeNameAndClearsItsHistory()
 		{
 			using (var h = Begin())
 			{
+				Put(h, "Test.stbz", "<StubFile />");
 				h.Start();
 				FileRec p = h.NewPage();
 				h.Call("XmlToField", Region, "Test", -1, -1);
+				SaveAs(h, "Test");
+				h.Answers.Enqueue(f => f.DialogResult = DialogResult.OK);
+				SaveAs(h, "Test2");
 
 				h.Call("FileSave_ItemClick", null, null);
 
-				Assert.Equal("Test.stbz", Library(h)[p.attachmentID]);
+				Assert.Equal(new[] { "The filename: Test.stbz currently resides in system database, please enter a new name?" }, h.Messages);
+				Assert.Equal(new[] { "Test.stbz", "Test2.stbz" }, Library(h).Values.OrderBy(n => n));
+				Assert.Equal("Test2.stbz", Library(h)[p.attachmentID]);
 				Assert.Empty(p.UndoList);
 				Assert.Equal("Changes: 0", h.Field<BarStaticItem>("lblChanges").Caption);
-				Assert.Equal(p.attachmentID + "|Test.stbz", Mru()[0]);
+				Assert.Equal(p.attachmentID + "|Test2.stbz", Mru()[0]);
 			}
 		}
 
@@ -252,7 +261,7 @@ namespace Tests
 				h.Start();
 				FileRec p = h.NewPage();
 				h.Call("XmlToField", Loose, "Test", -1, -1);
-				if (yes) h.Answers.Enqueue(f => f.DialogResult = DialogResult.Yes);
+				if (yes) { h.Answers.Enqueue(f => f.DialogResult = DialogResult.Yes); SaveAs(h, "Test"); }
 
 				h.Call("FileSave_ItemClick", null, null);
 
@@ -272,6 +281,7 @@ namespace Tests
 				h.Form.AddPage(name + ".stbz", "Payroll", 8.5, 11);
 				h.Call("XmlToField", Region, "Test", -1, -1);
 				File.WriteAllText(Path.Combine(h.Library, "ME240494"), "");
+				SaveAs(h, name);
 
 				h.Call("FileSave_ItemClick", null, null);
 
@@ -312,6 +322,7 @@ namespace Tests
 				h.Start();
 				h.NewPage();
 				h.Call("XmlToField", Region.Replace("</", "<Field Type=\"Picture\" Name=\"P\" Top=\"10\" Left=\"10\" Height=\"20\" Width=\"30\" FilePath=\"" + png + "\" /></"), "Test", -1, -1);
+				SaveAs(h, "Test");
 				h.Call("FileSave_ItemClick", null, null);
 				File.Delete(png);
 
@@ -333,6 +344,7 @@ namespace Tests
 				h.Start();
 				h.NewPage();
 				h.Call("XmlToField", Region, "Test", -1, -1);
+				SaveAs(h, "Test");
 
 				h.Call("FileSaveAndTest_ItemClick", null, null);
 
@@ -365,6 +377,7 @@ namespace Tests
 				FileRec second = h.Form.CurrentPage;
 				string asked = null;
 				h.Answers.Enqueue(f => { asked = ((ClosePage)f).Controls[0].Text; f.DialogResult = answer; });
+				if (answer == DialogResult.Yes) SaveAs(h, "First");
 				var e = new FormClosingEventArgs(CloseReason.UserClosing, false);
 
 				h.Call("MainForm_FormClosing", h.Form, e);

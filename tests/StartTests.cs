@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using DevExpress.XtraBars;
 using Xunit;
 
@@ -38,13 +40,25 @@ namespace Tests
 		[Theory]
 		[InlineData("none", "can only be run from")]
 		[InlineData("missing", "cannot connect to the system data source: /nowhere")]
-		public void RefusedStartShowsItsMessageAndCloses(string kind, string message)
+		[InlineData("file", "Invalid check format retrieved for file: Bad.txt")]
+		public void RefusedStartShowsItsMessageAndEnds(string kind, string message)
 		{
 			using (var h = new P2Harness())
 			{
-				MainForm form = h.Start(kind == "none" ? new string[0] : new[] { "DSN=/nowhere;SystemDB=D;CompanyDB=T;UserID=sa;Password=pw" });
+				var conn = new Zalvario.GPConnNet();
+				conn.SetCredentials("DYNAMICS", "TWO", h.Library, "sa", "pw");
+				Guid id = conn.CreateGuid("ME240494");
+				conn.FileSave("ME240494", "Bad.txt", id, Zalvario.GPConnNet.ByteDataFromXMLString("<StubFile />"));
+				string[] args = kind == "none" ? new string[0] : kind == "missing" ? new[] { "DSN=/nowhere;SystemDB=D;CompanyDB=T;UserID=sa;Password=pw" } : new[] { h.ConnectionString, id.ToString() };
+				// A start that does not end by itself is a failed run: the test host is ended after 20 s
+				// (Mono's message loop cannot be left once its main form is gone).
+				var deadline = new System.Threading.Timer(_ => { Console.Error.WriteLine("The start did not end: " + kind); Environment.Exit(1); }, null, 20000, -1);
 
-				Assert.True(form.closeForm);
+				typeof(MainForm).Assembly.GetType("P2.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { args });
+
+				deadline.Dispose();
+				foreach (MainForm f in Application.OpenForms.OfType<MainForm>().ToList()) f.Close();
+				P2Harness.Pump();
 				Assert.Contains(h.Messages, m => m.Contains(message));
 			}
 		}

@@ -10,8 +10,10 @@ namespace P2
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            // The constructor shows the form itself (or flags it to close when started wrongly).
-            Application.Run(new MainForm(args));
+            // The constructor shows the form itself; a refused start has shown its message and set
+            // closeForm, so the program ends here.
+            MainForm form = new MainForm(args);
+            if (!form.closeForm) Application.Run(form);
         }
     }
 }

@@ -14,6 +14,7 @@ namespace DevExpress.LookAndFeel
 	public class UserLookAndFeel
 	{
 		string skin = "DevExpress Style";
+		static Color? current;
 		public string SkinName
 		{
 			get { return skin; }
@@ -22,9 +23,12 @@ namespace DevExpress.LookAndFeel
 				Color c;
 				if (value == null || !Skins.SkinManager.Colors.TryGetValue(value, out c)) return;
 				skin = value;
+				current = c;
 				foreach (Form f in Application.OpenForms) Paint(f, c);
 			}
 		}
+
+		internal static void PaintSkin(Form f) { if (current != null) Paint(f, current.Value); }
 
 		static void Paint(Control p, Color c)
 		{

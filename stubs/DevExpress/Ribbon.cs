@@ -8,7 +8,11 @@ using Microsoft.Win32;
 
 namespace DevExpress.XtraBars.Ribbon
 {
-	public class RibbonForm : Form { }
+	public class RibbonForm : Form
+	{
+		// A form shown after the skin was set is painted in it.
+		protected override void OnLoad(EventArgs e) { LookAndFeel.UserLookAndFeel.PaintSkin(this); base.OnLoad(e); }
+	}
 
 	public class RibbonControl : Control
 	{

@@ -439,7 +439,7 @@ namespace P2
 			// The extra 1 moves the line one unit left of the region's left edge.
 			int j = tagRegion.Left - 150 - 1;
 			int h = 62;
-			int w = tagRegion.Ctl.Width;
+			int w = tagRegion.Width;
 			AddAttr(xFile, xFieldList, "Top", i.ToString(appCulture));
 			AddAttr(xFile, xFieldList, "Left", j.ToString(appCulture));
 			AddAttr(xFile, xFieldList, "Height", h.ToString(appCulture));

@@ -75,7 +75,7 @@ namespace P2 {
         void MainForm_Shown(object sender, EventArgs e) {
             // Exit is requested only once the form is shown, so closing does not happen during
             // construction.
-            if (closeForm) FileExit_ItemClick(this, null);
+            if (closeForm) { FileExit_ItemClick(this, null); return; }
             // An empty designer always gets a new layout, so later code can rely on CurrentPage.
             if (CurrentPage == null) FileNew_ItemClick(this, null);
         }

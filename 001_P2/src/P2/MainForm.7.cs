@@ -22,7 +22,6 @@ namespace P2
 		{
 			Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "AddPage: " + name + ", " + product + ", " + width.ToString(appCulture) + " x " + height.ToString(appCulture));
 			FileRec page = new FileRec();
-			page.StubName = name;
 			page.Product = product;
 			page.dWidth = width;
 			page.dHeight = height;

@@ -176,16 +176,23 @@ namespace P2
 				}
 				else
 				{
-					if (LayoutEdge < 3)
+					// Only the dragged edge moves; the opposite edge keeps its page units.
+					if (LayoutEdge == 1)
 					{
+						int right = rec.Left + rec.Width;
 						rec.Left = (int)((ctl.Left - scroll.X) / z);
+						rec.Width = right - rec.Left;
+					}
+					else if (LayoutEdge == 2)
 						rec.Width = (int)(ctl.Width / z);
+					else if (LayoutEdge == 3)
+					{
+						int bottom = rec.Top + rec.Height;
+						rec.Top = (int)((ctl.Top - scroll.Y) / z);
+						rec.Height = bottom - rec.Top;
 					}
 					else
-					{
-						rec.Top = (int)((ctl.Top - scroll.Y) / z);
 						rec.Height = (int)((ctl.Height - (rec.CtlTotal != null ? rec.TotalHeight : 0)) / z);
-					}
 					RedrawTag(rec);
 					if (rec.tNode.ParentNode == null) CheckRegions();
 					else CheckMyRegion(rec);

@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -342,6 +343,9 @@ namespace P2
 			else
 			{
 				CheckRegions();
+				// A deleted item goes back to its place among its siblings, in rising order.
+				foreach (UndoRecDelete r in rec.List.OfType<UndoRecDelete>().OrderBy(d => d.FromIndex))
+					CurrentPage.cContents.SetNodeIndex(r.Tag.tNode, r.FromIndex);
 				BoxZOrder();
 			}
 			cContents_SelectionChanged(null, null);

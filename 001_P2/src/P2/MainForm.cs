@@ -794,7 +794,7 @@ namespace P2 {
 				string sText = "";
 				IDataObject iData = Clipboard.GetDataObject();
 				
-				if (iData.GetDataPresent(DataFormats.Text))
+				if (iData != null && iData.GetDataPresent(DataFormats.Text))
 				{
 					sText = (string)iData.GetData(DataFormats.Text);
 				}
