@@ -260,6 +260,33 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void UndoOfADeletePutsEachItemBackInItsPlace()
+		{
+			using (var h = Page(out TagRec check, out _))
+			{
+				TagRec a = Drop(h, Item("Label", "A", 100, 100));
+				Drop(h, Item("Label", "B", 200, 100));
+				Select(h, check, a);
+				Key(h, Keys.Delete);
+				Key(h, Keys.Control | Keys.Z);
+				Assert.Equal(new[] { "Unassigned", "Check", "Stub" }, Cur(h).cContents.Nodes.Cast<TreeListNode>().Select(n => (string)n[0]));
+				Assert.Equal(new[] { "A", "B" }, Find(h, "Check").tNode.Nodes.Cast<TreeListNode>().Select(n => (string)n[0]));
+			}
+		}
+
+		[Fact]
+		public void EdgeDragAtAZoomMovesOnlyThatEdge()
+		{
+			using (var h = Page(out _, out _))
+			{
+				h.Field<BarEditItem>("cbZoom").EditValue = "75%";
+				TagRec line = Drop(h, Item("Line", "L", 900, 251, 10, 200));
+				Drag(h, line.Ctl, line.Ctl.Width - 2, 1, 40, 0);
+				Assert.Equal(new[] { 401, 253 }, new[] { line.Left, line.Width });
+			}
+		}
+
 		[Theory]
 		[InlineData(0, 0, 350, 850, "Check")]
 		[InlineData(-1, 0, 20, 200, "Unassigned")]

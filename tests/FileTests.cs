@@ -251,6 +251,24 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void MicrLineIsSavedInPageUnitsAtAnyZoom()
+		{
+			using (var h = Begin())
+			{
+				h.Start();
+				h.Call("OpenFile", Put(h, "Lay.stbz", Lay));
+				h.Field<BarEditItem>("cbZoom").EditValue = "50%";
+
+				h.Call("FileSave_ItemClick", null, null);
+
+				byte[] data = null;
+				string name = null;
+				h.Form.gpConnNet.FileRetrieve("ME240494", h.Form.CurrentPage.attachmentID.ToString(), ref data, ref name);
+				Assert.Contains("Type=\"MICR Line\" Name=\"General Information::MICR\" Top=\"287\" Left=\"-1\" Height=\"62\" Width=\"850\"", Zalvario.GPConnNet.XMLStringFromByteData(data));
+			}
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]

@@ -152,9 +152,12 @@ namespace Tests
 			using (var h = Open())
 			{
 				FileRec page = h.Form.CurrentPage;
-				TagRec label = Drop(h, "Label", "L"), box = Drop(h, "Box", "B", 500), money = Drop(h, "Multi Currency", "M", 700);
+				TagRec label = Drop(h, "Label", "L"), box = Drop(h, "Box", "B", 500), money = Drop(h, "Multi Currency", "M", 700, "Align=\"Right\"");
 				Select(h, label, box, money);
 				int added = page.UndoList.Count;
+				// Opening a radio row on a mixed selection changes nothing.
+				typeof(TreeList).GetMethod("ShowEditor", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grid(h), new object[] { Row(h, "Alignment"), Grid(h).Columns[1], new Rectangle(0, 0, 200, 18) });
+				Assert.Equal(new object[] { added, "Right" }, new object[] { page.UndoList.Count, money.Align });
 				float size = label.FontSize;
 				Edit(h, "Total Line", true);
 				Edit(h, "Font", "Serif, 12, Red, Bold");
@@ -272,6 +275,7 @@ namespace Tests
 		[Fact]
 		public void DisplayOptionsAreSavedAndReadBackAtTheNextStart()
 		{
+			Color skin = Color.Empty;
 			OwnKey(() =>
 			{
 				using (var h = Open())
@@ -280,6 +284,7 @@ namespace Tests
 					Click(h, "ckbLastFile_ItemClick");
 					Assert.False(h.Form.CurrentPage.HScale.Visible);
 					Item(h, "cbSkins").EditValue = "Coffee";
+					skin = h.Form.BackColor;
 					Item(h, "cbTraceOptions").EditValue = "Trace Warnings";
 					Item(h, "cbOptional").EditValue = "Canadian Payroll";
 					Click(h, "cbOptional_HiddenEditor");
@@ -295,6 +300,7 @@ namespace Tests
 					h.Start();
 					Assert.Equal(new object[] { false, true, "Coffee", "Canadian Payroll", 11f, FontStyle.Italic, TraceLevel.Warning },
 						new object[] { h.Field<bool>("bShowScale"), h.Field<bool>("bLastFile"), Item(h, "cbSkins").EditValue, Item(h, "cbOptional").EditValue, h.Form.DefaultFontSize, h.Form.DefaultFontStyle, MainForm.TraceLevelSwitch.Level });
+					Assert.Equal(skin, h.Form.BackColor);
 					Assert.StartsWith(h.Form.DefaultFontName + ", 11, ", (string)Item(h, "DefFont").EditValue);
 				}
 			});
