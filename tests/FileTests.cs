@@ -76,6 +76,7 @@ namespace Tests
 			Assert.True(Tag(p, "PAY").Ctl3.Font.Bold);
 			Assert.Equal(Color.Red.ToArgb(), ((Bitmap)((PictureBox)Tag(p, "Logo").Ctl2).Image).GetPixel(3, 4).ToArgb());
 			Assert.Equal(id + "|Lay.stbz", Mru()[0]);
+			Assert.Equal("Lay.stbz", h.Field<TreeList>("cProperties").Nodes.Cast<TreeListNode>().First()[1]);
 		}
 
 		[Theory]

@@ -457,6 +457,7 @@ namespace P2
         // AddPage, so they go to the new page.
         CurrentPage.attachmentID = attachmentID;
         CurrentPage.StubName = fileName;
+        ShowProperties();
         UpdateMRU(new MRU { guid = CurrentPage.attachmentID, fileName = stb.FullFileName }, Guid.Empty);
       }
       Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "File Open Finished");
