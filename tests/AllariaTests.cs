@@ -61,6 +61,19 @@ namespace Tests
             Assert.Equal(Set, File.ReadAllLines(backup));
         }
 
+        [Fact]
+        public void RemovesEachIdsOwnEntryWhateverItsPathsName()
+        {
+            // 2017's paths name another file, and 2020's entry has a path that mentions SalesList.dic.
+            File.WriteAllLines(Path.Combine(dir, "Dynamics.set"), Set.Select(l => l == "w/SalesList.dic" ? "w/Sales.dic" : l == "w/F2020.DIC" ? "w/OldSalesList.dic" : l));
+            File.WriteAllText(Path.Combine(dir, "mekdic.xml"), Mekdic);
+
+            Assert.Equal(0, Run("Dynamics.set").code);
+
+            Assert.Equal(new[] { "1", "0", "DYNAMICS.DIC", "Windows", "w/Dynamics.dic", "w/FORMS.DIC", "w/REPORTS.DIC", "Server", "s/Dynamics.dic", "s/FORMS.DIC", "s/REPORTS.DIC" },
+                File.ReadAllLines(Path.Combine(dir, "Dynamics.set")));
+        }
+
         [Theory]
         [InlineData(null, false, "", 2, "")]
         [InlineData(null, false, "missing.set", 2, "")]

@@ -215,11 +215,11 @@ namespace ALLARIA
                     {
                         DictionaryFile deletedFile = section.sectionDictionaries.Find(x => x.dictionaryID == dic.dictionaryID);
 
-                        // Tries the entry with the matching ID first, then falls back to the first
-                        // entry whose path mentions the dictionary name. A section that has no
-                        // entry with that ID passes null to this test, and the resulting exception
-                        // is not caught here.
-                        if (deletedFile.dictionaryPaths.Any(x => x.IndexOf(dic.dictionaryName, appStringComparison) >= 0))
+                        // Removes the entry with the matching ID, which is the section's entry for
+                        // that header pair whatever its paths say. Only a section with no entry
+                        // for the ID falls back to the first entry whose path mentions the
+                        // dictionary name.
+                        if (deletedFile != null)
                         {
                             section.sectionDictionaries.Remove(deletedFile);
                         }
@@ -247,7 +247,7 @@ namespace ALLARIA
         private static string CopyFile(string textFilePath)
         {
             // Make a copy of the original file to a new file
-            string savedFilePath = textFilePath.Replace(Path.GetExtension(textFilePath), string.Empty);
+            string savedFilePath = Path.ChangeExtension(textFilePath, null);
             // The timestamp has minute resolution. A second run within the same minute makes
             // File.Copy throw because the target exists, which exits with InvalidFileAccess before
             // the set file is touched.
