@@ -423,10 +423,9 @@ namespace P2
 
                 //Get connection details into a dictionary
                 var result = Regex.Match(argsType, @"^DSN=(.*?);\s*SystemDB=(.*?);\s*CompanyDB=(.*?);\s*UserID=(.*?);\s*Password=(.*?)$");
-                // The pattern has five capture groups, so Groups.Count is 6 even when the match
-                // fails. A non-matching argument therefore adds five empty strings instead of
-                // reaching the error trace, and the empty values are caught by the credential
-                // check below.
+                // The pattern has five capture groups, so Groups.Count is 6 on a match. A failed
+                // match has group 0 alone, so a non-matching argument reaches the error trace and
+                // the credential check below refuses it.
                 if (result.Groups.Count == 6)
                 {
                     Group g0 = result.Groups[0];

@@ -47,18 +47,21 @@ namespace P2
           {
               try
               {
-                FileStream fs = new FileStream(saveFileDialog1.FileName, FileMode.Create);
-                byte[] helper = new byte[sXml.Length];                    
-                for (int i=0; i < sXml.Length; i++)
+                // The stream is closed whether or not the write works.
+                using (FileStream fs = new FileStream(saveFileDialog1.FileName, FileMode.Create))
                 {
-                  // Each character is narrowed to one byte, so only characters below 256 come back
-                  // unchanged when the snippet is read, since the reader widens each byte back to
-                  // one character.
-                  helper[i] = (byte)sXml[i];
+                  byte[] helper = new byte[sXml.Length];                    
+                  for (int i=0; i < sXml.Length; i++)
+                  {
+                    // Each character is narrowed to one byte, so only characters below 256 come back
+                    // unchanged when the snippet is read, since the reader widens each byte back to
+                    // one character.
+                    helper[i] = (byte)sXml[i];
+                  }
+                  fs.Write(helper, 0, sXml.Length);
+                  fs.Flush();
+                  fs.Close();
                 }
-                fs.Write(helper, 0, sXml.Length);
-                fs.Flush();
-                fs.Close();
               }
               catch(Exception x)
               {
@@ -99,7 +102,7 @@ namespace P2
       }
       if (openFileDialog1.ShowDialog() == DialogResult.OK) 
       {
-        using (FileStream fs = new FileStream(openFileDialog1.FileName, FileMode.Open))
+        using (FileStream fs = new FileStream(openFileDialog1.FileName, FileMode.Open, FileAccess.Read))
         {
           int len = (int)fs.Length;
           // An empty file is rejected before parsing, so XmlToField never gets an empty string
@@ -276,10 +279,12 @@ namespace P2
     {
       if (layTabControl.SelectedTabPage is null) return;
       if (CurrentPage is null) return;
-      // The layout is saved first so the test print uses the stored attachment id. The resource
-      // name is built from the product with spaces removed and in upper case. "Canadian Payroll"
-      // gives "...Resources.CANADIANPAYROLL.TEST".
+      // The layout is saved first so the test print uses the stored attachment id. A save that
+      // was cancelled, declined or failed leaves the page with no id or with its changes, and
+      // nothing is printed. The resource name is built from the product with spaces removed and
+      // in upper case. "Canadian Payroll" gives "...Resources.CANADIANPAYROLL.TEST".
       FileSave_ItemClick(null,null);
+      if (CurrentPage.attachmentID == Guid.Empty || CurrentPage.UndoList.Count > 0) return;
       string sTestTemplate = AssemblyPath + "\\" + System.Reflection.Assembly.GetExecutingAssembly().GetName().Name + 
         ".Resources." + CurrentPage.Product.Replace(" ", "").ToUpper(appCulture) + ".TEST";
       tstchk.Print(sTestTemplate,CurrentPage.attachmentID.ToString(), CurrentPage.Product,gpConnNet.cGPConnObj);

@@ -296,9 +296,10 @@ namespace P2
 					}
 					else
 					{
-						// region still points at the last region appended in the loop, so
-						// unassigned fields go into that region, not into the one held in node.
+						// Unassigned fields go into the first region, the first Region element
+						// appended to the root.
 						node = unasgcol;
+						region = rootNode.SelectSingleNode("Region");
 					}
 					TreeListNode child1 = unasg.FirstNode;
 					while (child1 != null)

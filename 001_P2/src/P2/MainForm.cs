@@ -159,17 +159,14 @@ namespace P2 {
 			}
 
 			UInt32 pcFonts = 0;
-			unsafe
-			{
-				// The array is pinned so its address stays fixed while both font APIs read from
-				// it. AddFontMemResourceEx also registers the font with GDI. That lets controls
-				// that draw through GDI use the MICR family, not only GDI+ drawing.
-				fixed (Byte* fontData = byteArray)
-				{
-					MICRColl.AddMemoryFont((IntPtr)fontData, FontLength);
-					AddFontMemResourceEx((IntPtr)fontData, Convert.ToUInt32(FontLength), IntPtr.Zero, ref pcFonts);
-				}
-			}
+			// The font is copied to unmanaged memory, which never moves and is never freed, as the
+			// collection reads from it for as long as it is used. AddFontMemResourceEx also registers
+			// the font with GDI. That lets controls that draw through GDI use the MICR family, not
+			// only GDI+ drawing.
+			IntPtr fontData = Marshal.AllocCoTaskMem(FontLength);
+			Marshal.Copy(byteArray, 0, fontData, FontLength);
+			MICRColl.AddMemoryFont(fontData, FontLength);
+			AddFontMemResourceEx(fontData, Convert.ToUInt32(FontLength), IntPtr.Zero, ref pcFonts);
 			// Assumes the resource held at least one font family. The family is taken by name from the
 			// fonts AddFontMemResourceEx registered, which Mono's GDI+ can measure and draw.
 			MICRff = new FontFamily(MICRColl.Families[0].Name);
@@ -256,9 +253,9 @@ namespace P2 {
 			{
 				// OpenSubKey expects a path relative to HKEY_CURRENT_USER, so the hive prefix used
 				// by Registry.GetValue/SetValue is stripped. A missing key or value ends in the
-				// catch and is ignored.
-				var appKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(MyRegistryKey.Replace("HKEY_CURRENT_USER\\", ""), true);
-				appKey.DeleteValue(subkey);
+				// catch and is ignored. The key is closed either way.
+				using (var appKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(MyRegistryKey.Replace("HKEY_CURRENT_USER\\", ""), true))
+					appKey.DeleteValue(subkey);
 			}
 			catch (Exception ex)
 			{

@@ -70,9 +70,10 @@ namespace P2
                     MessageBox.Show("This is not a stub file: " + FileName);
                 }
                 // The names are set whether or not the read succeeded.
-                iPoint = FileName.LastIndexOf("\\", MainForm.appStringComparison);
+                // A name with no folder part has an empty path.
+                iPoint = FileName.LastIndexOfAny(new[] { '\\', '/' });
                 ShortFileName = FileName.Substring(iPoint + 1);
-                PathFileName = FileName.Substring(0, iPoint);
+                PathFileName = FileName.Substring(0, Math.Max(iPoint, 0));
                 FullFileName = FileName;
 
                 if (MainForm.TraceLevelSwitch.TraceVerbose) MainForm.MarkTrace();
@@ -751,8 +752,11 @@ namespace P2
             {
                 Bits = AddtoStringArrayCfg1(Bits, 14, 15);
             }
-            ParseBase(xRegion, "Field", "Multi Text Reverse");
-            ParseMaxWidth();
+            if (CheckBits(14))
+            {
+                ParseBase(xRegion, "Field", "Multi Text Reverse");
+                ParseMaxWidth();
+            }
         }
         public void ParseMultiNumeric()
         {

@@ -158,7 +158,7 @@ namespace P2
 			CurrentCat = "";
 			try
 			{
-				using (FileStream infile = new FileStream(filename, FileMode.Open))
+				using (FileStream infile = new FileStream(filename, FileMode.Open, FileAccess.Read))
 				{
 					int iFileLen = (int)infile.Length;
 					if (iFileLen < 1)
