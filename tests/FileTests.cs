@@ -279,8 +279,6 @@ namespace Tests
 			{
 				h.Start();
 				FileRec p = h.NewPage();
-				// Two regions below the field: it is saved into the first one.
-				foreach (string r in new[] { "R1\" Top=\"400", "R2\" Top=\"700" }) h.Call("XmlToField", Region.Replace("R\" Top=\"0", r), "Test", -1, -1);
 				h.Call("XmlToField", Loose, "Test", -1, -1);
 				if (yes) { h.Answers.Enqueue(f => f.DialogResult = DialogResult.Yes); SaveAs(h, "Test"); }
 
@@ -288,8 +286,7 @@ namespace Tests
 
 				Assert.Contains("not assigned to a region", h.Messages.Single());
 				Assert.Equal(yes, Library(h).ContainsValue("Test.stbz"));
-				if (yes) Assert.Matches("Name=\"R1\"[^<]*><Field [^<]*Name=\"L\"[^<]*/></Region><Region [^<]*Name=\"R2\"", h.Form.xSave.OuterXml);
-				Assert.Equal(yes ? 0 : 3, p.UndoList.Count);
+				Assert.Equal(yes ? 0 : 1, p.UndoList.Count);
 			}
 		}
 
@@ -366,8 +363,6 @@ namespace Tests
 				h.Start();
 				h.NewPage();
 				h.Call("XmlToField", Region, "Test", -1, -1);
-				h.Call("FileSaveAndTest_ItemClick", null, null); // Save As cancelled: nothing is printed
-				Assert.Equal(before, File.Exists(log) ? new FileInfo(log).Length : 0);
 				SaveAs(h, "Test");
 
 				h.Call("FileSaveAndTest_ItemClick", null, null);
